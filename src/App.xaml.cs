@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace CalriNia
+{
+    public partial class App : Application
+    {
+    }
+}
