@@ -1,0 +1,77 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using CalriNia.Controller;
+using CalriNia.Settings;
+using Xunit;
+
+namespace CalriNia.Tests
+{
+    /// <summary>
+    /// The programs are shell scripts that the test puts first on PATH.
+    /// </summary>
+    public class StartStopTests : IDisposable
+    {
+        private readonly string folder = Directory.CreateTempSubdirectory("calrinia-bin").FullName;
+        private readonly string path = Environment.GetEnvironmentVariable("PATH") ?? "";
+        private string program = "";
+
+        public StartStopTests()
+        {
+            Environment.SetEnvironmentVariable("PATH", folder + Path.PathSeparator + path);
+        }
+
+        public void Dispose()
+        {
+            foreach (var process in Process.GetProcessesByName(program))
+                process.Kill();
+            Environment.SetEnvironmentVariable("PATH", path);
+        }
+
+        private void Provide(string name)
+        {
+            program = name;
+            var file = Path.Combine(folder, name);
+            File.WriteAllText(file, "#!/bin/sh\nwhile true; do sleep 1; done\n");
+            File.SetUnixFileMode(file, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+        }
+
+        private static bool Runs(string name, bool expected)
+        {
+            var watch = Stopwatch.StartNew();
+            while ((Process.GetProcessesByName(name).Length > 0) != expected && watch.ElapsedMilliseconds < 5000)
+                Thread.Sleep(50);
+            return Process.GetProcessesByName(name).Length > 0;
+        }
+
+        [Fact]
+        public void StartStopStartsAProgramThatDoesNotRunAndStopsOneThatRuns()
+        {
+            Provide("calrinia-app");
+
+            StartStopClass.StartStop("calrinia-app", true, "");
+            Assert.True(Runs("calrinia-app", true));
+
+            StartStopClass.StartStop("calrinia-app", true, "");
+            Assert.False(Runs("calrinia-app", false));
+        }
+
+        [Fact]
+        public void InputPressWhileNotEnabledLeavesTheApplicationUntouched()
+        {
+            TestFolders.NewAppData();
+            // A stand-in for the shipped application that the input starts.
+            Provide("notepad");
+            SettingsClass.Instance.Ports = 4;
+            SettingsClass.Instance.LoadFromFile();
+            SettingsClass.Instance.SettingItems.Find(x => x.Port == 1)!.Application = "notepad";
+            ParserClass.Enabled = false;
+
+            ParserClass.OnReceived("COM1", "P0000");
+            ParserClass.OnReceived("COM1", "P1000");
+
+            Assert.False(Runs("notepad", true));
+        }
+    }
+}
