@@ -68,7 +68,7 @@ namespace CalriNia.Settings
         /// </summary>
         public void SaveToDevice()
         {
-            var delays = SettingItems.Where(x => x.Port >= 1 && x.Port <= Ports).OrderBy(x => x.Port).Select(x => x.Timeout.ToString("X4"));
+            var delays = SettingItems.Where(x => x.Port <= Ports).OrderBy(x => x.Port).Select(x => x.Timeout.ToString("X4"));
             ControllerClass.Instance.Send("D" + string.Join("&", delays));
         }
 
