@@ -26,6 +26,7 @@ namespace CalriNia.Tests
         {
             foreach (var process in Process.GetProcessesByName(program))
                 process.Kill();
+            ParserClass.Enabled = false;
             Environment.SetEnvironmentVariable("PATH", path);
         }
 
@@ -48,20 +49,20 @@ namespace CalriNia.Tests
         [Fact]
         public void StartStopStartsAProgramThatDoesNotRunAndStopsOneThatRuns()
         {
-            Provide("calrinia-app");
+            // A stand-in for a shipped application whose StartStop is true.
+            Provide("notepad");
 
-            StartStopClass.StartStop("calrinia-app", true, "");
-            Assert.True(Runs("calrinia-app", true));
+            StartStopClass.StartStop("notepad");
+            Assert.True(Runs("notepad", true));
 
-            StartStopClass.StartStop("calrinia-app", true, "");
-            Assert.False(Runs("calrinia-app", false));
+            StartStopClass.StartStop("notepad");
+            Assert.False(Runs("notepad", false));
         }
 
         [Fact]
-        public void InputPressWhileNotEnabledLeavesTheApplicationUntouched()
+        public void InputPressStartsTheApplicationOnlyWhileEnabled()
         {
             TestFolders.NewAppData();
-            // A stand-in for the shipped application that the input starts.
             Provide("notepad");
             SettingsClass.Instance.Ports = 4;
             SettingsClass.Instance.LoadFromFile();
@@ -70,8 +71,13 @@ namespace CalriNia.Tests
 
             ParserClass.OnReceived("COM1", "P0000");
             ParserClass.OnReceived("COM1", "P1000");
-
             Assert.False(Runs("notepad", true));
+
+            ParserClass.OnReceived("COM1", "P0000");
+            // As the licence check's handler sets it for a registered device.
+            ParserClass.Enabled = true;
+            ParserClass.OnReceived("COM1", "P1000");
+            Assert.True(Runs("notepad", true));
         }
     }
 }
