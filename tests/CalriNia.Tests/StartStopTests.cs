@@ -9,33 +9,28 @@ using Xunit;
 namespace CalriNia.Tests
 {
     /// <summary>
-    /// The programs are shell scripts that the test puts first on PATH.
+    /// "notepad", a shipped application whose StartStop is true, is a shell script that the test
+    /// puts first on PATH.
     /// </summary>
     public class StartStopTests : IDisposable
     {
         private readonly string folder = Directory.CreateTempSubdirectory("calrinia-bin").FullName;
         private readonly string path = Environment.GetEnvironmentVariable("PATH") ?? "";
-        private string program = "";
 
         public StartStopTests()
         {
+            var file = Path.Combine(folder, "notepad");
+            File.WriteAllText(file, "#!/bin/sh\nwhile true; do sleep 1; done\n");
+            File.SetUnixFileMode(file, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
             Environment.SetEnvironmentVariable("PATH", folder + Path.PathSeparator + path);
         }
 
         public void Dispose()
         {
-            foreach (var process in Process.GetProcessesByName(program))
+            foreach (var process in Process.GetProcessesByName("notepad"))
                 process.Kill();
             ParserClass.Enabled = false;
             Environment.SetEnvironmentVariable("PATH", path);
-        }
-
-        private void Provide(string name)
-        {
-            program = name;
-            var file = Path.Combine(folder, name);
-            File.WriteAllText(file, "#!/bin/sh\nwhile true; do sleep 1; done\n");
-            File.SetUnixFileMode(file, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
         }
 
         private static bool Runs(string name, bool expected)
@@ -49,9 +44,6 @@ namespace CalriNia.Tests
         [Fact]
         public void StartStopStartsAProgramThatDoesNotRunAndStopsOneThatRuns()
         {
-            // A stand-in for a shipped application whose StartStop is true.
-            Provide("notepad");
-
             StartStopClass.StartStop("notepad");
             Assert.True(Runs("notepad", true));
 
@@ -63,7 +55,6 @@ namespace CalriNia.Tests
         public void InputPressStartsTheApplicationOnlyWhileEnabled()
         {
             TestFolders.NewAppData();
-            Provide("notepad");
             SettingsClass.Instance.Ports = 4;
             SettingsClass.Instance.LoadFromFile();
             SettingsClass.Instance.SettingItems.Find(x => x.Port == 1)!.Application = "notepad";
