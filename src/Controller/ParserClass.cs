@@ -28,7 +28,7 @@ namespace CalriNia.Controller
         /// </summary>
         public static void OnReceived(string portname, string line)
         {
-            if (line != "")
+            if (UtilsClass.NormalizeString(line) != "")
             {
                 try
                 {
