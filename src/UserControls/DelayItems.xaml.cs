@@ -1,7 +1,4 @@
-using System.CodeDom.Compiler;
-using System.Runtime.CompilerServices;
 using System.Windows.Controls;
-using CalriNia.UserControls;
 
 namespace CalriNia.UserControls
 {

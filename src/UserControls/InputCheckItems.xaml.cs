@@ -1,10 +1,7 @@
 using System;
-using System.CodeDom.Compiler;
-using System.Runtime.CompilerServices;
 using System.Windows.Controls;
 using System.Windows.Media;
 using CalriNia.Logging;
-using CalriNia.UserControls;
 
 namespace CalriNia.UserControls
 {

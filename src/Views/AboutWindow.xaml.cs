@@ -1,11 +1,6 @@
-using System;
-using System.CodeDom.Compiler;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Navigation;
-using CalriNia.Tools;
 namespace CalriNia.Views
 {
     public partial class AboutWindow : Window

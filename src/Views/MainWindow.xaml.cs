@@ -1,18 +1,12 @@
 using System;
-using System.CodeDom.Compiler;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Markup;
 using CalriNia.Controller;
 using CalriNia.Logging;
 using CalriNia.Settings;
 using CalriNia.SimController;
 using CalriNia.Tools;
 using CalriNia.USBDevices;
-using CalriNia.UserControls;
 
 namespace CalriNia.Views
 {

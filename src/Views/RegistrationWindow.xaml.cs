@@ -1,9 +1,5 @@
-using System;
-using System.CodeDom.Compiler;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Navigation;
 
 namespace CalriNia.Views
