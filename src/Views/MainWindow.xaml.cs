@@ -36,7 +36,7 @@ namespace CalriNia.Views
             ParserClass.OnDeviceFound += ParserClass_OnDeviceFound;
             ParserClass.OnInputPressed += ParserClass_OnInputPressed;
             ParserClass.OnInputReleased += ParserClass_OnInputReleased;
-            RegistrationClass.OnValidateLicense += RegistrationClass_OnValidatelicense;
+            RegistrationClass.OnValidateLicense += RegistrationClass_OnValidateLicense;
             if (!Startup.HasArg("SIM"))
             {
                 UsbNotification.OnDeviceRemoved += async () => { await OnUSBDeviceRemoved(); };
@@ -99,7 +99,7 @@ namespace CalriNia.Views
         /// expire, then expired. Any of them opens a non-modal RegistrationWindow, shows the Delays
         /// tab and disables the Applications tab.
         /// </summary>
-        private void RegistrationClass_OnValidatelicense(bool licensefound, bool registered, bool expired, bool abouttoexpire, string name, string serial, DateTime? enddate)
+        private void RegistrationClass_OnValidateLicense(bool licensefound, bool registered, bool expired, bool abouttoexpire, string name, string serial, DateTime? enddate)
         {
             var regtext = "";
 
