@@ -21,7 +21,7 @@ namespace CalriNia.UserControls
             try
             {
                 // Null when no setting has this Port.
-                settings = SettingsClass.Instance.SettingItems!.Find(x => x.Port == index);
+                settings = SettingsClass.Instance.SettingItems.Find(x => x.Port == index);
                 IndexLabel.Content = $"Input {index}";
                 DelayCombobox.ItemsSource = Delays.SelectAll();
                 DelayCombobox.DisplayMemberPath = "DisplayMember";
@@ -31,7 +31,7 @@ namespace CalriNia.UserControls
                 DelayCombobox.SelectedValue = settings?.Timeout;
                 DelayCombobox.SelectionChanged += new SelectionChangedEventHandler(DelayCombobox_SelectionChanged);
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 LoggingClass.LogError(ex, "Error in DelayItem.InitializeControls");
             }

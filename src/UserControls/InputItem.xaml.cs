@@ -22,7 +22,7 @@ namespace CalriNia.UserControls
         {
             // This runs outside the try, so a failure here escapes the constructor. Null when no
             // setting has this Port.
-            settings = SettingsClass.Instance.SettingItems!.Find(x => x.Port == index);
+            settings = SettingsClass.Instance.SettingItems.Find(x => x.Port == index);
             try
             {
                 IndexLabel.Content = $"Input {index}";
